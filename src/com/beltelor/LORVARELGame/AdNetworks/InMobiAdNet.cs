@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using com.beltelor.LORVARELGame.Extensions;
 using com.beltelor.LORVARELLib;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELLib.Threading;
 using UnityEngine;
 
 namespace com.beltelor.LORVARELGame.AdNetworks {

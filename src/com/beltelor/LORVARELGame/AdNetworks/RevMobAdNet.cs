@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using com.beltelor.LORVARELGame.Extensions;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -10,6 +9,8 @@ using Object = UnityEngine.Object;
 using Platform = com.beltelor.LORVARELLib.Utilities.Platform;
 
 namespace com.beltelor.LORVARELGame.AdNetworks {
+  using com.beltelor.LORVARELLib.Reactive;
+
   class RevMobAdNet : BaseAdNetworkProvider {
     bool interstitialReady;
 
