@@ -70,7 +70,7 @@ public class Drive : MonoBehaviour {
 		}
 		if(other.CompareTag("finish")) {
 			Menu.state = 4;
-			if (level == 5 && PlayerPrefs.GetInt("Level6", 0) == 0) // Before they get there
+			if (level == 5 && PlayerPrefs.GetInt("level6", 0) == 0) // Before they get there
 				GiftizBinding.missionComplete();
 
 			LORVARELGame.instance.analytics.Event("Level", "Won", "Level nr. " + level, level, null, null);

@@ -15,6 +15,13 @@ public class RuleTests {
 	}
 
 	[Fact]
+	public void GiftizMissionOnlyOnTheFirstWinOfLevel5() {
+		Start(open: 5);
+		Assert.Contains("Giftiz: missionComplete", Run(toCars, car1, "click 148 276", fast));
+		Assert.DoesNotContain("Giftiz", Run("click 240 336", fast));
+	}
+
+	[Fact]
 	public void FlippedCarLosesOnlyWhenSlow() {
 		Start();
 		Run(toCars, car1, level1, "wait 3");
