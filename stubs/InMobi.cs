@@ -32,6 +32,7 @@ public static class InMobiAndroid {
 
 	public static void loadInterstitial(string appId) {
 		interstitialReady = true;
+		Debug.Log("InMobi: interstitial loaded for " + appId);
 		raise(InMobiAndroidManager.onInterstitialLoadedEvent);
 	}
 

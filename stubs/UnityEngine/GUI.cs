@@ -1,10 +1,12 @@
 // Stands in for the Unity engine's immediate-mode GUI: it draws nothing, but keeps what a frame drew for the host to print.
+using System.Globalization;
+
 namespace UnityEngine {
 	public static class GUI {
 		public static Matrix4x4 matrix;
 
 		public static void DrawTexture(Rect position, Texture image) {
-			if (image != null) Host.drawn.Add("texture " + image.name + " " + position + (matrix.angle != 0 ? " rotated " + matrix.angle.ToString("0.0") : ""));
+			if (image != null) Host.drawn.Add("texture " + image.name + " " + position + (matrix.angle != 0 ? " rotated " + matrix.angle.ToString("0.0", CultureInfo.InvariantCulture) : ""));
 		}
 		public static void Label(Rect position, string text, GUIStyle style) {
 			Host.drawn.Add("label \"" + text + "\" " + position + " " + style.normal.textColor);

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: objects, components and the scene they live in (see Host.cs for the frame loop).
-using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
@@ -26,7 +26,7 @@ namespace UnityEngine {
 	}
 
 	public class GameObject : Object {
-		internal readonly System.Collections.Generic.List<Component> components = new System.Collections.Generic.List<Component>();
+		internal readonly List<Component> components = new List<Component>();
 		public string tag = "Untagged";
 
 		public GameObject(string name) {
