@@ -1,5 +1,6 @@
 using System;
 using System.Text.Json.Nodes;
+using ChartboostSDK;
 using com.beltelor.LORVARELGame;
 using com.beltelor.LORVARELGame.AdNetworks;
 using com.beltelor.LORVARELLib;
@@ -61,6 +62,20 @@ public class AdNetworkTests {
 		var watched = false;
 		Capture(() => fns.show().each(f => f.onSuccess(w => watched = w)));
 		Assert.True(watched);
+		// closed before the end: no completion; failing to show: neither completion nor dismissal
+		var complete = Chartboost.didCompleteRewardedVideo;
+		var dismiss = Chartboost.didDismissRewardedVideo;
+		foreach (var fails in new[] { false, true }) {
+			var result = F.none<bool>();
+			fns.check();
+			Chartboost.didCompleteRewardedVideo = null;
+			if (fails) Chartboost.didDismissRewardedVideo = null;
+			Capture(() => fns.show().each(f => f.onSuccess(w => result = F.some(w))));
+			if (fails) Chartboost.didFailToLoadRewardedVideo(CBLocation.Default, default);
+			Chartboost.didCompleteRewardedVideo = complete;
+			Chartboost.didDismissRewardedVideo = dismiss;
+			Assert.Equal(F.some(false), result);
+		}
 	}
 
 	[Fact]

@@ -96,6 +96,12 @@ namespace com.beltelor.LORVARELGame.AdNetworks {
         incentivizedVideoWatched.each(f => f.completeSuccess(true));
         incentivizedVideoWatched = F.none<FutureImpl<bool>>();
       };
+      Action<CBLocation> incentivizedVideoNotWatched = _ => {
+        incentivizedVideoWatched.each(f => f.completeSuccess(false));
+        incentivizedVideoWatched = F.none<FutureImpl<bool>>();
+      };
+      Chartboost.didDismissRewardedVideo += incentivizedVideoNotWatched;
+      Chartboost.didFailToLoadRewardedVideo += (loc, _) => incentivizedVideoNotWatched(loc);
       Chartboost.didDismissRewardedVideo += _ => Chartboost.cacheRewardedVideo(CBLocation.Default);
 
       var incentivizedFns = incentivizedEnabled.opt(() => new IncentivizedFns(
