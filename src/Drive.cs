@@ -69,7 +69,7 @@ public class Drive : MonoBehaviour {
 			Destroy(other.gameObject);
 		}
 		if(other.CompareTag("finish")) {
-			Menu.state = 4;
+			Menu.state = Menu.STATE_WIN;
 			if (level == 5 && PlayerPrefs.GetInt("level6", 0) == 0) // Before they get there
 				GiftizBinding.missionComplete();
 
@@ -84,7 +84,7 @@ public class Drive : MonoBehaviour {
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		useGUILayout = false;
 		if(GUI.Button(new Rect(Screen.width * 0.05f, Screen.height * 0.05f, Screen.height * 0.15f, Screen.height * 0.15f), backTexture, GUIStyle.none)) {
-			Menu.state = 2;
+			Menu.state = Menu.STATE_LEVEL;
 			LC.switchState(LevelController.STATE_MENU);
 		}
 		GUI.DrawTexture(playButtonRect, playTexture);
@@ -101,7 +101,7 @@ public class Drive : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(LORVARELGame.ESCPressed) {
-			Menu.state = 2;
+			Menu.state = Menu.STATE_LEVEL;
 			LC.switchState(LevelController.STATE_MENU);
 			
 		}
@@ -137,7 +137,7 @@ public class Drive : MonoBehaviour {
 		}
 		if(!(transform.localEulerAngles.z < 90)) {
 			if(!(transform.localEulerAngles.z > 270) && Mathf.Abs(speed) < 1) {
-				Menu.state = 3;
+				Menu.state = Menu.STATE_LOSE;
 				LORVARELGame.instance.analytics.Event("Level", "Lost", "Level nr. " + level, level, null, null);
 				//did not finish so you lost
 				LC.switchState(LevelController.STATE_MENU);
@@ -150,7 +150,7 @@ public class Drive : MonoBehaviour {
 
 		levelTime += Time.deltaTime;
 		if(transform.position.y < -12) {
-			Menu.state = 3;
+			Menu.state = Menu.STATE_LOSE;
 			LORVARELGame.instance.analytics.Event("Level", "Lost", "Level nr. " + level, level, null, null);
 			//out of bounds and so you lost
 			LC.switchState(LevelController.STATE_MENU);

@@ -9,7 +9,7 @@ public class LevelController : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		gameState = 0;
+		gameState = STATE_MENU;
 		cameraPos = transform.position;
 		M = GetComponent<Menu>();
 	}
