@@ -106,11 +106,11 @@ public class Drive : MonoBehaviour {
 			
 		}
 		if(!goSkin) {
-			CombineChildren G = gameObject.GetComponent<CombineChildren>();
-			if(G == null) {
-				G = gameObject.AddComponent<CombineChildren>();
+			CombineChildren combiner = gameObject.GetComponent<CombineChildren>();
+			if(combiner == null) {
+				combiner = gameObject.AddComponent<CombineChildren>();
 			}
-			if(G.done) {
+			if(combiner.done) {
 				goSkin = (GameObject)Instantiate(Resources.Load("car"+car));
 				goSkin.transform.parent = transform;
 				goSkin.transform.localPosition = new Vector3(0, 0.2f, -1);

@@ -27,7 +27,7 @@ public class Menu : MonoBehaviour {
 	private Rect moreGamesRect;
 	private Rect rateRect;
 	private Rect btnBackRect;
-	private Rect bRect;
+	private Rect giftizRect;
 	private Rect btnNextLvlRect;
 	private Rect btnRetryLoseRect;
 	private Rect btnRetryWonRect;
@@ -95,7 +95,7 @@ public class Menu : MonoBehaviour {
 		btnPlayRect = new Rect(Screen.width / 2 - Screen.width * 0.2f, Screen.height * 0.3f, Screen.width * 0.4f, Screen.height * 0.2f);
 		btnRetryLoseRect = new Rect(Screen.width/2 - Screen.width * 0.25f, Screen.height * 0.6f, Screen.width * 0.5f, Screen.height * 0.2f);
 		btnRetryWonRect = new Rect(Screen.width/2 - Screen.width * 0.4f, Screen.height * 0.6f, Screen.width * 0.4f, Screen.height * 0.2f);
-		bRect = new Rect(Screen.width - Screen.height * 0.22f, Screen.height * 0.02f, Screen.height * 0.20f, Screen.height * 0.20f);
+		giftizRect = new Rect(Screen.width - Screen.height * 0.22f, Screen.height * 0.02f, Screen.height * 0.20f, Screen.height * 0.20f);
 		#region car2lvl 1
 		btnNextLvlRect = new Rect(Screen.width / 2, Screen.height * 0.6f, Screen.width * 0.4f, Screen.height * 0.2f);
 		btnBackRect = new Rect(Screen.width * 0.05f, Screen.height * 0.05f, Screen.height * 0.15f, Screen.height * 0.15f);
@@ -185,8 +185,8 @@ public class Menu : MonoBehaviour {
 			});
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				GUI.DrawTexture(bRect, GetGiftizButtonTexture());
-				if(GUI.Button(bRect, string.Empty, GUIStyle.none)) {
+				GUI.DrawTexture(giftizRect, GetGiftizButtonTexture());
+				if(GUI.Button(giftizRect, string.Empty, GUIStyle.none)) {
 				    GiftizBinding.buttonClicked();
 				}
 			}

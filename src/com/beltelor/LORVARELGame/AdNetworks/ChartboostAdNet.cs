@@ -37,14 +37,14 @@ namespace com.beltelor.LORVARELGame.AdNetworks {
       Fn<string, Action<string>> log = prefix => _ => { };
       Fn<string, Action<CBLocation>> log0 = prefix => _ => { };
 
-      var org = CBSettings.Instance;
-      org.SetIOSAppId(config.chartboost.appId);
-      org.SetIOSAppSecret(config.chartboost.appSignature);
-      org.SetAndroidAppId(config.chartboost.appId);
-      org.SetAndroidAppSecret(config.chartboost.appSignature);
-      org.SetAmazonAppId(config.chartboost.appId);
-      org.SetAmazonAppSecret(config.chartboost.appSignature);
-      org.SetAndroidPlatformIndex(
+      var settings = CBSettings.Instance;
+      settings.SetIOSAppId(config.chartboost.appId);
+      settings.SetIOSAppSecret(config.chartboost.appSignature);
+      settings.SetAndroidAppId(config.chartboost.appId);
+      settings.SetAndroidAppSecret(config.chartboost.appSignature);
+      settings.SetAmazonAppId(config.chartboost.appId);
+      settings.SetAmazonAppSecret(config.chartboost.appSignature);
+      settings.SetAndroidPlatformIndex(
         Platform.subname == "amazon" ? 1 : 0
       );
 
