@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class OGUI {
 	public static void DrawOutline(Rect position, string text, GUIStyle style, Color outColor) {
-		GUIStyle backup = style;
-		
 		var textColor = style.normal.textColor;
 		style.normal.textColor = outColor;
 
@@ -24,13 +22,9 @@ public class OGUI {
 		
 		style.normal.textColor = textColor;
 		GUI.Label(position, text, style);
-		
-		style = backup;
 	}
 	
 	public static void DrawOutline(Rect position, string text, GUIStyle style, Color outColor, Color inColor) {
-		GUIStyle backup = style;
-		
 		style.normal.textColor = outColor;
 
 		var i = 2f;
@@ -50,7 +44,5 @@ public class OGUI {
 		style.normal.textColor = inColor;
 		
 		GUI.Label(position, text, style);
-		
-		style = backup;
 	}
 }
